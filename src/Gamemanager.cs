@@ -174,7 +174,7 @@ public class GameManager
 	public static void SetQuestion (Question q)
 	{
 		Debug.Log ("Seteo pregunta: " + q.id);
-		if (q.type == Question.TYPE.TEXT) {
+		if (q.type == Question.TYPE.NORMAL) {
 			question01 = q;
 			if (gameType == GAME_TYPE.SINGLE_GAME) {
 				singleGame.idQuestion01 = question01.id;

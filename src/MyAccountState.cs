@@ -172,7 +172,7 @@ public class MyAccountState : StateApp
         // Frame and badge icons stack: bronze shows one icon, silver two, gold all three, each
         // with its own frame.
         UserAchievement.ACHIEVEMENT_LEVEL totalLevel = UserAchievementManager.GetAchievementLocalTotalLevel();
-        if (totalLevel == UserAchievement.ACHIEVEMENT_LEVEL.NONE)
+        if (totalLevel == UserAchievement.ACHIEVEMENT_LEVEL.NOTHING)
         {
             spriteFrameAvatar.gameObject.SetActive(false);
             iconBronzeGO.SetActive(false);

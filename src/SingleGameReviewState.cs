@@ -429,7 +429,7 @@ public class SingleGameReviewState : StateApp
     /// <summary>
     /// A failed read only logs. statsLoad does not advance, so the overlay stays up.
     /// </summary>
-    static private void FailToLoad(){
+    private void FailToLoad(){
         Debug.Log("Error cargando ");
     }
 
