@@ -380,10 +380,11 @@ public class MyAccountState : StateApp
     /// </summary>
     public void OnBackButtonAction()
     {       
-        // An update is sent only when the team or avatar differs from the snapshot and is not
-        // empty; a rename alone goes straight back to the profile without saving.
-        if (old_nameTeam != new_nameTeam && new_nameTeam != string.Empty || (old_sprite != new_sprite && new_sprite != string.Empty))
+        // An update is sent when the name differs from the snapshot, or the team or avatar differs
+        // from it and is not empty; the name is set on the user before the save.
+        if (old_nameUser != inputNameUser.value || old_nameTeam != new_nameTeam && new_nameTeam != string.Empty || (old_sprite != new_sprite && new_sprite != string.Empty))
         {
+            UserManager.LocalUser.Username = inputNameUser.value;
             if (old_nameTeam != MyAccountState.new_nameTeam && new_nameTeam != string.Empty)
             {
                 UserManager.LocalUser.teamSelected = new_nameTeam;
