@@ -204,11 +204,7 @@ public static class Scenes
 	{
 		Begin();
 		GameAnswerCorrectState text = State<GameAnswerCorrectState>(StateReferenceApp.GAME_ANSWER_CORRECT);
-		text.iconTopic = Sprite(text, "Icon", string.Empty);
-		text.labelTopic = Label(text, "Topic", null);
-		text.labelQuestion = Label(text, "Question", null);
-		text.labelTime = Label(text, "Time", null);
-		text.sliderTime = Go("Timer", text).AddComponent<UISlider>();
+		QuestionHeader(text);
 		text.listGameAnswerButton = new GameAnswerButton[3];
 		for (int i = 0; i < 3; i++) {
 			GameObject go = AnswerButton(text, "Answer" + (i + 1));
@@ -220,11 +216,7 @@ public static class Scenes
 		}
 
 		GameImageCorrectState image = State<GameImageCorrectState>(StateReferenceApp.GAME_IMAGE_CORRECT);
-		image.iconTopic = Sprite(image, "Icon", string.Empty);
-		image.labelTopic = Label(image, "Topic", null);
-		image.labelQuestion = Label(image, "Question", null);
-		image.labelTime = Label(image, "Time", null);
-		image.sliderTime = Go("Timer", image).AddComponent<UISlider>();
+		QuestionHeader(image);
 		image.listGameImageButton = new GameImageButton[4];
 		Color[] topicColors = { new Color(0.9f, 0.2f, 0.3f), new Color(1f, 0.6f, 0.1f), new Color(0.2f, 0.6f, 0.9f), new Color(0.3f, 0.8f, 0.3f), new Color(0.6f, 0.3f, 0.8f), new Color(1f, 0.85f, 0.1f) };
 		for (int i = 0; i < 4; i++) {
@@ -245,11 +237,7 @@ public static class Scenes
 		}
 
 		GameTouchAnswerCorrectState touch = State<GameTouchAnswerCorrectState>(StateReferenceApp.GAME_TOUCH_ANSWER_CORRECT);
-		touch.iconTopic = Sprite(touch, "Icon", string.Empty);
-		touch.labelTopic = Label(touch, "Topic", null);
-		touch.labelQuestion = Label(touch, "Question", null);
-		touch.labelTime = Label(touch, "Time", null);
-		touch.sliderTime = Go("Timer", touch).AddComponent<UISlider>();
+		QuestionHeader(touch);
 		touch.listGameTouchAnswerButton = new GameTouchAnswerButton[5];
 		for (int i = 0; i < 5; i++) {
 			GameObject go = AnswerButton(touch, "Touch" + (i + 1));
@@ -361,6 +349,18 @@ public static class Scenes
 		GameObject scroll = Go(name, parent);
 		scroll.AddComponent<UIScrollView>();
 		return System.Tuple.Create(scroll, Go(name + "Grid", scroll.transform).AddComponent<UIGrid>());
+	}
+
+	/// <summary>
+	/// The topic, question and timer that the three question screens share.
+	/// </summary>
+	private static void QuestionHeader(dynamic state)
+	{
+		state.iconTopic = Sprite(state, "Icon", string.Empty);
+		state.labelTopic = Label(state, "Topic", null);
+		state.labelQuestion = Label(state, "Question", null);
+		state.labelTime = Label(state, "Time", null);
+		state.sliderTime = Go("Timer", state).AddComponent<UISlider>();
 	}
 
 	private static GameObject AnswerButton(Component parent, string name)

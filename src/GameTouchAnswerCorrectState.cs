@@ -7,15 +7,6 @@ using System.Collections.Generic;
 
 public class GameTouchAnswerCorrectState : StateApp
 {
-	#region	Constants
-	public static readonly string NAME_ICON_TOPIC_01 = "icon_apasionate";
-	public static readonly string NAME_ICON_TOPIC_02 = "icon_en_compania";
-	public static readonly string NAME_ICON_TOPIC_03 = "icon_que_tomas";
-	public static readonly string NAME_ICON_TOPIC_04 = "icon_en_forma";
-	public static readonly string NAME_ICON_TOPIC_05 = "icon_resetea";
-	public static readonly string NAME_ICON_TOPIC_06 = "icon_diviertete";
-	#endregion
-
 	#region	UI References
 	public UISprite iconTopic;
 	public UILabel labelTopic;
@@ -59,7 +50,8 @@ public class GameTouchAnswerCorrectState : StateApp
 	{
 		//Establecemos el topic de pregunta
 		labelTopic.text = LocalizationApp.TextApp(QuestionManager.TopicSelected.ToString());
-		string[] icons = { NAME_ICON_TOPIC_01, NAME_ICON_TOPIC_02, NAME_ICON_TOPIC_03, NAME_ICON_TOPIC_04, NAME_ICON_TOPIC_05, NAME_ICON_TOPIC_06 };
+		string[] icons = { GameAnswerCorrectState.NAME_ICON_TOPIC_01, GameAnswerCorrectState.NAME_ICON_TOPIC_02, GameAnswerCorrectState.NAME_ICON_TOPIC_03,
+			GameAnswerCorrectState.NAME_ICON_TOPIC_04, GameAnswerCorrectState.NAME_ICON_TOPIC_05, GameAnswerCorrectState.NAME_ICON_TOPIC_06 };
 		iconTopic.spriteName = icons[(int)QuestionManager.TopicSelected];
 
 		//Asociamos los datos de la pregunta
