@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using Parse;
 using UnityEngine;
@@ -55,6 +56,10 @@ public static class GameHost
 		Start();
 	}
 
+	/// <summary>
+	/// Every object goes, and the game's static fields (src and the global stand-ins) take their
+	/// starting values again, as in a new process; the engine, the Parse server and PlayerPrefs stay.
+	/// </summary>
 	private static void Close()
 	{
 		Engine.Clear();
@@ -68,7 +73,10 @@ public static class GameHost
 				}
 			}
 			if (type.TypeInitializer != null) {
-				type.TypeInitializer.Invoke(null, null);
+				DynamicMethod rerun = new DynamicMethod(type.Name + "Init", null, Type.EmptyTypes, type, true);
+				rerun.GetILGenerator().Emit(OpCodes.Call, type.TypeInitializer);
+				rerun.GetILGenerator().Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 	}
