@@ -66,8 +66,8 @@ public static class Scenes
 		for (int i = 0; i < 3; i++) {
 			tutorial.tutorialsPages[i] = Sprite(tutorial, "TutorialPage" + (i + 1), "tutorial_0" + (i + 1)).gameObject;
 			tutorial.tutorialsPages[i].SetActive(false);
+			Button(tutorial.tutorialsPages[i].transform, "Next", "tutorial_next");
 		}
-		Button(tutorial, "Next", "tutorial_next");
 
 		PopupError();
 		End();
