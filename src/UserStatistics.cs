@@ -469,7 +469,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.totalSingleGamesWin >= 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+					else if(us.totalSingleGamesWin >= 3 && us.totalSingleGamesWin < 9 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.SILVER;
 						ua.seeByUser = false;
@@ -479,7 +479,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.totalSingleGamesWin >= 1 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+					else if(us.totalSingleGamesWin >= 1 && us.totalSingleGamesWin < 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.BRONZE;
 						ua.seeByUser = false;
@@ -525,7 +525,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.totalTeamGamesWin >= 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+					else if(us.totalTeamGamesWin >= 3 && us.totalTeamGamesWin < 9 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.SILVER;
 						ua.seeByUser = false;
@@ -535,7 +535,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.totalTeamGamesWin >= 1 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+					else if(us.totalTeamGamesWin >= 1 && us.totalTeamGamesWin < 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.BRONZE;
 						ua.seeByUser = false;
@@ -582,7 +582,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.topicsGameWin.Count >= 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+					else if(us.topicsGameWin.Count >= 3 && us.topicsGameWin.Count < 6 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.SILVER;
 						ua.seeByUser = false;
@@ -592,7 +592,7 @@ public class UserStatisticsManager
 						};
 						ua.Save();
 					}
-					else if(us.topicsGameWin.Count >= 1 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+					else if(us.topicsGameWin.Count >= 1 && us.topicsGameWin.Count < 3 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.BRONZE;
 						ua.seeByUser = false;
