@@ -220,7 +220,7 @@ public class UserManager
                     ghost1.FillParseUser();
                 }
 
-            });
+            }, TaskContinuationOptions.ExecuteSynchronously);
 
             ParseUser.Query.WhereEqualTo("objectId", AppGhost.GHOST_ID2).FindAsync().ContinueWith(t =>
             {
@@ -230,7 +230,7 @@ public class UserManager
                     ghost2 = new User(po);
                     ghost2.FillParseUser();
                 }
-            });
+            }, TaskContinuationOptions.ExecuteSynchronously);
 
 			onLoginSuccessEvent(currentUser);
 		}

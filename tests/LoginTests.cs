@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -67,7 +66,6 @@ public class LoginTests
 	{
 		Play.AtLogin();
 		Play.SignUp("ana");
-		WaitForGhosts();
 		Play.LogOut();
 		Play.Do("restart", "wait 3");
 		Assert.Null(UserManager.Ghost1);
@@ -83,7 +81,6 @@ public class LoginTests
 		Assert.Equal(StatisticsOf(UserManager.LocalUser.ObjectId)["objectId"], UserStatisticsManager.UserStatistics.objectID);
 		Assert.Equal(UserManager.LocalUser.ObjectId, UserStatisticsManager.UserStatistics.user.ObjectId);
 		Assert.NotNull(UserAchievementManager.ListUserAchievements);
-		WaitForGhosts();
 		Assert.Equal(AppGhost.GHOST_ID1, UserManager.Ghost1.ObjectId);
 		Assert.Equal(AppGhost.GHOST_ID2, UserManager.Ghost2.ObjectId);
 		Assert.Empty(Engine.Exceptions);
@@ -154,14 +151,5 @@ public class LoginTests
 	private static Dictionary<string, object> StatisticsOf(string userId)
 	{
 		return ParseServer.Rows("UserStatistics").Single(r => ((ParseObject)r["user"]).ObjectId == userId);
-	}
-
-	/// <summary>
-	/// The ghosts are read in a ContinueWith on the thread pool: a few frames, then up to 5 s of real time.
-	/// </summary>
-	private static void WaitForGhosts()
-	{
-		Play.Do("wait 0.1");
-		SpinWait.SpinUntil(() => UserManager.Ghost1 != null && UserManager.Ghost2 != null, 5000);
 	}
 }
