@@ -1,3 +1,4 @@
+// The host example: does Unity's part for the game (the player that runs the scripts); see README.md.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

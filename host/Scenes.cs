@@ -1,3 +1,4 @@
+// The host example: the game's scenes, built in code as Unity builds them from its scene files.
 using System.Collections.Generic;
 using UnityEngine;
 

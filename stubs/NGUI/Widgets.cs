@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public Color color = Color.white;
+	public Color color;
 }
 
 public class UILabel : UIWidget

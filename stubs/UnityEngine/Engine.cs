@@ -21,18 +21,11 @@ namespace UnityEngine
 			public double due;
 		}
 
-		private class Routine
-		{
-			public MonoBehaviour owner;
-			public Stack<IEnumerator> stack = new Stack<IEnumerator>();
-			public double waitUntil;
-		}
-
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<GameObject> waiting = new List<GameObject>();
 		private static readonly List<Object> toDestroy = new List<Object>();
 		private static readonly List<Invocation> invocations = new List<Invocation>();
-		private static readonly List<Routine> routines = new List<Routine>();
+		private static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> routines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
 		private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static readonly List<string> sceneNames = new List<string>();
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -40,7 +33,6 @@ namespace UnityEngine
 		internal static int building;
 		internal static double now;
 		internal static string levelToLoad;
-		internal static string loadedLevel = string.Empty;
 
 		/// <summary>
 		/// Exceptions thrown by scripts; as in Unity they are logged and the frame goes on.
@@ -163,7 +155,6 @@ namespace UnityEngine
 			invocations.Clear();
 			routines.Clear();
 			levelToLoad = null;
-			loadedLevel = string.Empty;
 		}
 
 		internal static void Register(GameObject go)
@@ -261,7 +252,6 @@ namespace UnityEngine
 					DestroyNow(go);
 				}
 			}
-			loadedLevel = name;
 			Build(scenes[name]);
 			Broadcast("OnLevelWasLoaded", false, sceneNames.IndexOf(name));
 		}
@@ -283,54 +273,36 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Coroutine AddRoutine(MonoBehaviour owner, IEnumerator body)
+		internal static void AddRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Routine routine = new Routine { owner = owner };
-			routine.stack.Push(body);
 			if (Step(routine)) {
-				routines.Add(routine);
+				routines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine));
 			}
-			return new Coroutine();
 		}
 
+		/// <summary>
+		/// A routine stops with its object; each frame it runs on to its next yield.
+		/// </summary>
 		private static void RunRoutines()
 		{
-			foreach (Routine routine in routines.ToArray()) {
-				if (routine.owner.destroyed || !routine.owner.gameObject.activeInHierarchy) {
-					routines.Remove(routine);
-				} else if (now + 1e-6 >= routine.waitUntil && !Step(routine)) {
+			foreach (KeyValuePair<MonoBehaviour, IEnumerator> routine in routines.ToArray()) {
+				if (routine.Key.destroyed || !routine.Key.gameObject.activeInHierarchy || !Step(routine.Value)) {
 					routines.Remove(routine);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Runs a routine to its next yield; false once it has ended.
+		/// False once the routine has ended.
 		/// </summary>
-		private static bool Step(Routine routine)
+		private static bool Step(IEnumerator routine)
 		{
-			while (routine.stack.Count > 0) {
-				IEnumerator top = routine.stack.Peek();
-				bool moved;
-				try {
-					moved = top.MoveNext();
-				} catch (Exception e) {
-					Report(e);
-					return false;
-				}
-				if (!moved) {
-					routine.stack.Pop();
-					continue;
-				}
-				if (top.Current is IEnumerator) {
-					routine.stack.Push((IEnumerator)top.Current);
-					continue;
-				}
-				WaitForSeconds wait = top.Current as WaitForSeconds;
-				routine.waitUntil = wait != null ? now + wait.seconds : 0;
-				return true;
+			try {
+				return routine.MoveNext();
+			} catch (Exception e) {
+				Report(e);
+				return false;
 			}
-			return false;
 		}
 
 		private static List<MonoBehaviour> Behaviours(bool onlyAwoken)
@@ -398,10 +370,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Application
 	{
-		public static string loadedLevelName {
-			get { return Engine.loadedLevel; }
-		}
-
 		public static void LoadLevel(string name)
 		{
 			Engine.levelToLoad = name;
@@ -411,14 +379,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float fixedDeltaTime = 0.02f;
-
-		public static float time {
-			get { return (float)Engine.now; }
-		}
-
-		public static float deltaTime {
-			get { return fixedDeltaTime; }
-		}
 	}
 
 	public static class Input

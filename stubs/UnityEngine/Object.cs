@@ -87,11 +87,6 @@ namespace UnityEngine
 			return original is GameObject ? copy : map[original];
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Instantiate((Object)original);
-		}
-
 		private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(source.name);
@@ -304,28 +299,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Runs at once up to the routine's first yield, then once a frame after Update.
+		/// Runs at once up to the routine's first yield, then a step each frame after Update.
 		/// </summary>
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
-			return Engine.AddRoutine(this, routine);
-		}
-	}
-
-	public class Coroutine
-	{
-	}
-
-	/// <summary>
-	/// Waits that many seconds of game time in a coroutine.
-	/// </summary>
-	public class WaitForSeconds
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
+			Engine.AddRoutine(this, routine);
 		}
 	}
 
@@ -341,20 +319,10 @@ namespace UnityEngine
 
 		public Transform parent {
 			get { return parentTransform; }
-			set { SetParent(value); }
 		}
 
 		public Transform root {
 			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount {
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
 		}
 
 		public void SetParent(Transform newParent)

@@ -63,11 +63,6 @@ namespace UnityEngine
 		{
 			return max <= min ? min : generator.Next(min, max);
 		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)generator.NextDouble() * (max - min);
-		}
 	}
 
 	public static class Screen
@@ -194,10 +189,6 @@ namespace UnityEngine
 
 		public static Color black {
 			get { return new Color(0, 0, 0); }
-		}
-
-		public static Color white {
-			get { return new Color(1, 1, 1); }
 		}
 	}
 
