@@ -122,7 +122,7 @@ public static class GameHost
 			default:
 				return "Unknown command: " + parts[0] + "\n" + Screen();
 			}
-		} catch (Exception e) when (e is InvalidOperationException || e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) {
+		} catch (Exception e) {
 			return e.Message + "\n" + Screen();
 		}
 		return Screen();

@@ -85,7 +85,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			now += Time.fixedDeltaTime;
-			foreach (MonoBehaviour behaviour in Behaviours(true)) {
+			foreach (MonoBehaviour behaviour in Behaviours()) {
 				if (!behaviour.started && behaviour.enabled) {
 					behaviour.started = true;
 					Send(behaviour, "Start");
@@ -305,14 +305,14 @@ namespace UnityEngine
 			}
 		}
 
-		private static List<MonoBehaviour> Behaviours(bool onlyAwoken)
+		private static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in objects.ToArray()) {
 				if (go.activeInHierarchy) {
 					foreach (Component component in go.components) {
 						MonoBehaviour behaviour = component as MonoBehaviour;
-						if (behaviour != null && (behaviour.awoken || !onlyAwoken)) {
+						if (behaviour != null && behaviour.awoken) {
 							list.Add(behaviour);
 						}
 					}
@@ -323,7 +323,7 @@ namespace UnityEngine
 
 		private static void Broadcast(string message, bool onlyEnabled, params object[] args)
 		{
-			foreach (MonoBehaviour behaviour in Behaviours(true)) {
+			foreach (MonoBehaviour behaviour in Behaviours()) {
 				if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy && (!onlyEnabled || behaviour.enabled && behaviour.started)) {
 					Send(behaviour, message, args);
 				}
