@@ -39,8 +39,6 @@ namespace UnityEngine
 		/// </summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		public static int frameCount { get; private set; }
-
 		/// <summary>
 		/// The live objects of the loaded scenes, in the order they were made.
 		/// </summary>
@@ -83,7 +81,6 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			frameCount++;
 			now += Time.fixedDeltaTime;
 			foreach (MonoBehaviour behaviour in Behaviours()) {
 				if (!behaviour.started && behaviour.enabled) {

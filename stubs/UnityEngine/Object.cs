@@ -70,20 +70,16 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy;
-			Engine.building++;
-			try {
+			GameObject copy = null;
+			Engine.Build(() => {
 				copy = CopyTree(source, null, map);
+				copy.name = source.name + "(Clone)";
 				foreach (KeyValuePair<Object, Object> pair in map) {
 					if (pair.Key is Component) {
 						CopyFields((Component)pair.Key, (Component)pair.Value, map);
 					}
 				}
-			} finally {
-				Engine.building--;
-			}
-			copy.name = source.name + "(Clone)";
-			Engine.Awaken(copy);
+			});
 			return original is GameObject ? copy : map[original];
 		}
 
