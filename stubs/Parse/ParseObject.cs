@@ -75,6 +75,7 @@ namespace Parse {
 		public Task SaveAsync() {
 			try {
 				lock (ParseServer.Sync) {
+					ParseServer.CheckOnline();
 					ParseServer.Save(this, new HashSet<ParseObject>());
 				}
 				return Task.CompletedTask;

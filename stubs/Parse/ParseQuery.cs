@@ -87,6 +87,7 @@ namespace Parse {
 		public Task<IEnumerable<T>> FindAsync() {
 			try {
 				lock (ParseServer.Sync) {
+					ParseServer.CheckOnline();
 					IEnumerable<KeyValuePair<string, Dictionary<string, object>>> rows = Matching();
 					if (orderKey != null) {
 						rows = rows.OrderBy(r => Field(r.Key, r.Value, orderKey), new ValueOrder(orderDescending));

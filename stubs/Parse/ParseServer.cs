@@ -17,6 +17,11 @@ namespace Parse {
 
 		private const string IdChars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
 
+		/// <summary>
+		/// While true the server can't be reached, as with the phone offline: saves and queries fail.
+		/// </summary>
+		public static bool Offline;
+
 		static ParseServer() {
 			Reset();
 		}
@@ -27,6 +32,7 @@ namespace Parse {
 		public static void Reset() {
 			lock (Sync) {
 				tables.Clear();
+				Offline = false;
 				ParseUser.CurrentUser = null;
 				SeedGhost(AppGhost.GHOST_ID1, "Phantom", AppGhost.GHOST1_TEAM, "AvatarsBasics.avatar_01");
 				SeedGhost(AppGhost.GHOST_ID2, "Ghostier", AppGhost.GHOST2_TEAM, "AvatarsBasics.avatar_02");
@@ -109,6 +115,25 @@ namespace Parse {
 					return id;
 				}
 			}
+		}
+
+		internal static void CheckOnline() {
+			if (Offline) {
+				throw new ParseException("The connection to the server failed.");
+			}
+		}
+
+		/// <summary>
+		/// Opens a session for the user, a "_Session" row valid for a year, and gives its token. Caller holds the lock.
+		/// </summary>
+		internal static string NewSession(string userId) {
+			string token = "r:" + NewId() + NewId();
+			Table("_Session")[NewId()] = new Dictionary<string, object> {
+				{ "sessionToken", token },
+				{ "user", new ParsePointer("_User", userId) },
+				{ "expiresAt", DateTime.Now.AddYears(1) }
+			};
+			return token;
 		}
 
 		internal static bool UsernameTaken(string username, string exceptId) {

@@ -17,6 +17,11 @@ namespace Parse {
 		/// </summary>
 		public static ParseUser CurrentUser { get; internal set; }
 
+		/// <summary>
+		/// The token of the session that sign-up or log-in opened; BecomeAsync logs in with it again.
+		/// </summary>
+		public string SessionToken { get; private set; }
+
 		public static ParseQuery<ParseUser> Query {
 			get { return new ParseQuery<ParseUser>("_User"); }
 		}
@@ -53,6 +58,7 @@ namespace Parse {
 					}
 					ParseServer.Save(this, new HashSet<ParseObject>());
 					values.Remove("password");
+					SessionToken = ParseServer.NewSession(ObjectId);
 					CurrentUser = this;
 				}
 				return Task.CompletedTask;
@@ -73,6 +79,7 @@ namespace Parse {
 							break;
 						}
 						ParseUser user = (ParseUser)ParseServer.Materialize("_User", row.Key, row.Value, null);
+						user.SessionToken = ParseServer.NewSession(row.Key);
 						CurrentUser = user;
 						return Task.FromResult(user);
 					}
@@ -81,7 +88,34 @@ namespace Parse {
 			return Task.FromException<ParseUser>(new ParseException("Invalid username/password."));
 		}
 
+		/// <summary>
+		/// CurrentUser becomes a fresh copy of the session's user; faults on an unknown or expired session.
+		/// </summary>
+		public static Task<ParseUser> BecomeAsync(string sessionToken) {
+			lock (ParseServer.Sync) {
+				foreach (Dictionary<string, object> session in ParseServer.Table("_Session").Values) {
+					if (Equals(session["sessionToken"], sessionToken) && (DateTime)session["expiresAt"] > DateTime.Now) {
+						string userId = ((ParsePointer)session["user"]).ObjectId;
+						ParseUser user = (ParseUser)ParseServer.Materialize("_User", userId, ParseServer.Table("_User")[userId], null);
+						user.SessionToken = sessionToken;
+						CurrentUser = user;
+						return Task.FromResult(user);
+					}
+				}
+			}
+			return Task.FromException<ParseUser>(new ParseException("Invalid session token."));
+		}
+
+		/// <summary>
+		/// Ends the current user's session on the server.
+		/// </summary>
 		public static void LogOut() {
+			lock (ParseServer.Sync) {
+				Dictionary<string, Dictionary<string, object>> sessions = ParseServer.Table("_Session");
+				foreach (string id in sessions.Keys.Where(id => CurrentUser != null && Equals(sessions[id]["sessionToken"], CurrentUser.SessionToken)).ToList()) {
+					sessions.Remove(id);
+				}
+			}
 			CurrentUser = null;
 		}
 
