@@ -12,6 +12,11 @@ public class AppPlayerPrefsFields
 	/// the old key unreadable.
 	/// </summary>
 	public static readonly string KEY_PASSWORD="CMOa790";
+	/// <summary>
+	/// The session token of the last login, with which AutoLogin logs in again; the password is not
+	/// kept on the device.
+	/// </summary>
+	public static readonly string KEY_SESSION_TOKEN="session";
 	public static readonly string KEY_LOGIN_SUCCESS="10Na901M11"; //INDICA SI EL USUARIO HA REALIZADO SU PRIMER LOGIN LUEGO DEL REGISTRO
 	
 	//SE USA EN ROOT APP VALORES DE VALORE GLOBALES

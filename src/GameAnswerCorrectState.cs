@@ -121,6 +121,7 @@ public class GameAnswerCorrectState : StateApp
 		indexList.RemoveAt(index);
 
 		timeQuestion = 0f;
+		finishQuestion = false;
 
 	}
 	

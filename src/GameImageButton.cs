@@ -44,6 +44,13 @@ public class GameImageButton : MonoBehaviour {
 
 		this.uiButton = this.GetComponent<UIButton>();
 		this.thisCollider = this.GetComponent<Collider>();
+
+		// What ImageAction turned off or marked for an earlier question is reset.
+		this.textureImage.enabled = true;
+		this.uiButton.enabled = true;
+		this.thisCollider.enabled = true;
+		this.textureFrame.enabled = false;
+		this.labelDescriptionAnswer.enabled = false;
 	}
 	public bool IsCorrect {
 		get {

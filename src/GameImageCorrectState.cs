@@ -125,6 +125,7 @@ public class GameImageCorrectState : StateApp
 		indexList.RemoveAt(index);
 
 		timeQuestion = 0f;
+		finishQuestion = false;
 	}
 	
 	public override void Desactivate()

@@ -76,6 +76,7 @@ public class GameTouchAnswerCorrectState : StateApp
 		}
 
 		timeQuestion = 0f;
+		finishQuestion = false;
 	}
 
 	public override void Desactivate()

@@ -929,7 +929,7 @@ public class GameManager
 	}
 	
 	/// <summary>
-	/// Every team row matching the name gets one more win. If the save fails, it is retried by
+	/// Every team row matching the name gets one more win. If the save fails, it is retried once by
 	/// saving again.
 	/// </summary>
 	private static void WaitLoadTeams(IEnumerable<ParseObject> list){
@@ -950,8 +950,7 @@ public class GameManager
 
 	/// <summary>
 	/// Creates a placeholder game with an empty player slot so Read has an instance to run on. The
-	/// handlers stay attached across calls, so callers adding the same action again get it run more
-	/// than once.
+	/// handlers are cleared when the read ends, so each call adds its own.
 	/// </summary>
 	public static void SearchOrCreateGame (Action<IEnumerable<ParseObject>> action, string column, Question.TOPIC topic)
 	{

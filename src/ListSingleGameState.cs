@@ -40,6 +40,7 @@ public class ListSingleGameState : StateApp
 		{	
 				UserAchievementManager.ReloadAchievements ();
 				showingSingleGame = true;
+				labelButtonType.UpdateKey ("listsinglegame_teams");
 				labelTitle.UpdateKey ("listsinglegame_title");
 
 				// Entries from an earlier visit are destroyed so that reactivating the screen does

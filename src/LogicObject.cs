@@ -147,48 +147,67 @@ public class LogicObject {
 	}
 	
 	/// <summary>
-	/// The handlers fire once and are then cleared, so each Save needs its own subscriptions. The
-	/// same applies to the other three result methods.
+	/// The handlers fire once: the success and fail handlers of a Save are both cleared before they
+	/// run, so each Save needs its own subscriptions, and a handler that saves again (a retry) is not
+	/// called back by that save. The same applies to the other three result methods.
 	/// </summary>
 	protected virtual void SaveSuccess(){
 		Debug.Log ("Success...");
-		if (this.onSaveSuccess != null) {
-			this.onSaveSuccess ();
-		}
-
+		Action handlers = this.onSaveSuccess;
 		this.onSaveSuccess = delegate() {
 		};
+		this.onSaveFail = delegate() {
+		};
+
+		if (handlers != null) {
+			handlers ();
+		}
 	}
 	
 	protected virtual void SaveFail(){
-		if (this.onSaveFail != null) {
-			this.onSaveFail ();
-		}
-
+		Action handlers = this.onSaveFail;
+		this.onSaveSuccess = delegate() {
+		};
 		this.onSaveFail = delegate() {
 		};
+
+		if (handlers != null) {
+			handlers ();
+		}
 	}
 	
 	protected virtual void ReadSuccess (IEnumerable<ParseObject> listLogicObject){
-		if (this.onReadSuccess != null) {
-			this.onReadSuccess (listLogicObject);
-		}
-
+		Action<IEnumerable<ParseObject>> handlers = this.onReadSuccess;
 		this.onReadSuccess = delegate(IEnumerable<ParseObject> obj) {
 		};
+		this.onReadFail = delegate() {
+		};
+
+		if (handlers != null) {
+			handlers (listLogicObject);
+		}
 	}
 	
 	protected virtual void ReadFail(){
-		if (this.onReadFail != null) {
-			this.onReadFail ();
-		}
-
+		Action handlers = this.onReadFail;
+		this.onReadSuccess = delegate(IEnumerable<ParseObject> obj) {
+		};
 		this.onReadFail = delegate() {
 		};
+
+		if (handlers != null) {
+			handlers ();
+		}
 	}
 
+	/// <summary>
+	/// A cancelled task has no exception, so there is nothing more to log for it.
+	/// </summary>
 	protected virtual void ShowErrors(AggregateException aggregateException) {
 		Debug.LogError ("Fail: " + aggregateException);
+		if (aggregateException == null) {
+			return;
+		}
 		foreach (Exception e in aggregateException.InnerExceptions) {
 			Debug.LogError("Error message: " + e.Message);
 			Debug.LogError("Error help link: " + e.HelpLink);

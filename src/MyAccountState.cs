@@ -354,12 +354,12 @@ public class MyAccountState : StateApp
     /// <summary>
     /// Clear the pending changes and change the current state to profile
     /// </summary>
-    void OnChangeSuccessAction(User user)
+    void OnChangeSuccessAction()
     {
         new_nameUser = string.Empty;
         new_sprite = string.Empty;
         new_nameTeam = string.Empty;
-        Debug.Log("User " + user.Username + ", changed");
+        Debug.Log("User " + UserManager.LocalUser.Username + ", changed");
         rootApp.ChangeState(StateReferenceApp.TYPE_STATE.PROFILE, string.Empty);
     }
 
@@ -400,10 +400,9 @@ public class MyAccountState : StateApp
                 Debug.Log(old_sprite);
                 Debug.Log(new_sprite);
             }
-            // The login events are reused as completion callbacks for the update; they are
-            // subscribed on every save.
-            UserManager.onLoginSuccessEvent += OnChangeSuccessAction;
-            UserManager.onLoginFailEvent += OnChangeFailAction;
+            // Subscribed on every save; UserManager clears them once the update ends.
+            UserManager.onUpdateSuccessEvent += OnChangeSuccessAction;
+            UserManager.onUpdateFailEvent += OnChangeFailAction;
             UserManager.UpdateUser(inputNameUser.value);
         }
         else

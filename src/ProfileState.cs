@@ -42,7 +42,8 @@ public class ProfileState : StateApp
 
     /// <summary>
     /// Each PO list caches one leaderboard's rows and stays non-null while its request is pending
-    /// or after it loaded, so Get*Ranking fetches only once per activation.
+    /// or after it loaded, so Get*Ranking fetches only once per activation; a reply dropped by its
+    /// Wait* handler sets it back to null.
     /// </summary>
     List<ParseObject> listRankingPO_01;
     List<RankingScrollEntry> listRankingEntry_01;
@@ -90,6 +91,7 @@ public class ProfileState : StateApp
                 {
                     Destroy(go);
                 }
+                listAchievementsInScroll.Clear();
             }
 
             scrollAchievementsGrid.Reposition();
@@ -171,6 +173,11 @@ public class ProfileState : StateApp
 
     void GetFirstRanking()
     {
+        // A delayed call for a tab no longer open, or after the screen was left, does nothing.
+        if (!IsShown("1"))
+        {
+            return;
+        }
         // null means never requested in this activation; a list that exists but is empty means the
         // request is still pending or returned nothing.
         if (listRankingPO_01 == null)
@@ -202,6 +209,10 @@ public class ProfileState : StateApp
     }
     void GetSecondRanking()
     {
+        if (!IsShown("2"))
+        {
+            return;
+        }
         if (listRankingPO_02 == null)
         {
             spinerGO.SetActive(true);
@@ -227,6 +238,10 @@ public class ProfileState : StateApp
     }
     void GetThirdRanking()
     {
+        if (!IsShown("3"))
+        {
+            return;
+        }
         if (listRankingPO_03 == null)
         {
             spinerGO.SetActive(true);
@@ -255,6 +270,10 @@ public class ProfileState : StateApp
     }
     void GetFourthRanking()
     {
+        if (!IsShown("4"))
+        {
+            return;
+        }
         if (listRankingPO_04 == null)
         {
             spinerGO.SetActive(true);
@@ -280,6 +299,13 @@ public class ProfileState : StateApp
     /// </summary>
     void WaitRankingGame(IEnumerable<ParseObject> list)
     {
+        // A reply that arrives after the screen was left or another tab was opened is dropped; the
+        // tab asks again when it is opened.
+        if (listRankingPO_01 == null || !IsShown("1"))
+        {
+            listRankingPO_01 = null;
+            return;
+        }
         listRankingPO_01.AddRange(list);
 
         bool find = false;
@@ -310,6 +336,11 @@ public class ProfileState : StateApp
 
     void WaitRankingCorrect(IEnumerable<ParseObject> list)
     {
+        if (listRankingPO_02 == null || !IsShown("2"))
+        {
+            listRankingPO_02 = null;
+            return;
+        }
         listRankingPO_02.AddRange(list);
 
         bool find = false;
@@ -336,6 +367,11 @@ public class ProfileState : StateApp
 
     void WaitRankingSpeed(IEnumerable<ParseObject> list)
     {
+        if (listRankingPO_03 == null || !IsShown("3"))
+        {
+            listRankingPO_03 = null;
+            return;
+        }
         listRankingPO_03.AddRange(list);
 
         bool find = false;
@@ -362,6 +398,11 @@ public class ProfileState : StateApp
 
     void WaitRankingTeam(IEnumerable<ParseObject> list)
     {
+        if (listRankingPO_04 == null || !IsShown("4"))
+        {
+            listRankingPO_04 = null;
+            return;
+        }
         listRankingPO_04.AddRange(list);
 
         bool find = false;
@@ -391,6 +432,15 @@ public class ProfileState : StateApp
     void LoadFail()
     {
         Debug.Log("Error: Lectura Ranking");
+    }
+
+    /// <summary>
+    /// Whether the profile is on screen with this leaderboard open; the tab sprite's name ("1" to
+    /// "4") tells which one is.
+    /// </summary>
+    bool IsShown(string tab)
+    {
+        return rootApp.currentTypeState == StateReferenceApp.TYPE_STATE.PROFILE && spriteRankingScroll.spriteName == tab;
     }
 
     /// <summary>

@@ -42,9 +42,9 @@ public class QuestionManager {
 	}
 
 	public static void SelectRandomTopic() {
-		// The integer Range excludes its upper bound, so this picks one of the first five TOPIC
-		// values (0 to 4).
-		int index = UnityEngine.Random.Range(0,5);
+		// The integer Range excludes its upper bound, so this picks one of the six TOPIC values
+		// (0 to 5).
+		int index = UnityEngine.Random.Range(0,6);
 		topicSelected = (Question.TOPIC)index;
 		SelectQuestionsForGame();
 	}

@@ -22,6 +22,18 @@ public class RankingState : StateApp
     /// </summary>
     static public int SIZE_RANKING = 20;
 
+    /// <summary>
+    /// The local user's position in each leaderboard when it loaded, shown again when a cached
+    /// leaderboard is opened.
+    /// </summary>
+    private int positionRanking01 = 0;
+    private int positionRanking02 = 0;
+    private int positionRanking03 = 0;
+    /// <summary>
+    /// The leaderboard last opened; a reply for another one is dropped.
+    /// </summary>
+    private RankingScrollEntry.TYPE_RANKING typeRankingShown;
+
     List<ParseObject> listRankingPO_01;
     List<RankingScrollEntry> listRankingEntry_01;
     List<ParseObject> listRankingPO_02;
@@ -80,6 +92,7 @@ public class RankingState : StateApp
 
     void GetFirstRanking()
     {
+        typeRankingShown = RankingScrollEntry.TYPE_RANKING.GAME;
         // The grid is cleared and refilled in the same call; rows destroyed in ClearScroll only go
         // away at frame end.
         ClearScroll();
@@ -94,12 +107,14 @@ public class RankingState : StateApp
         }
         else
         {
+            labelPosition.text = positionRanking01.ToString();
             FillScroll(listRankingPO_01, listRankingEntry_01, RankingScrollEntry.TYPE_RANKING.GAME);
         }
     }
 
     void GetSecondRanking()
     {
+        typeRankingShown = RankingScrollEntry.TYPE_RANKING.CORRECT;
         ClearScroll();
 
         if (listRankingPO_02 == null)
@@ -110,12 +125,14 @@ public class RankingState : StateApp
         }
         else
         {
+            labelPosition.text = positionRanking02.ToString();
             FillScroll(listRankingPO_02, listRankingEntry_02, RankingScrollEntry.TYPE_RANKING.CORRECT);
         }
     }
 
     void GetThirdRanking()
     {
+        typeRankingShown = RankingScrollEntry.TYPE_RANKING.SPEED;
         ClearScroll();
 
         if (listRankingPO_03 == null)
@@ -126,6 +143,7 @@ public class RankingState : StateApp
         }
         else
         {
+            labelPosition.text = positionRanking03.ToString();
             FillScroll(listRankingPO_03, listRankingEntry_03, RankingScrollEntry.TYPE_RANKING.SPEED);
         }
     }
@@ -137,6 +155,13 @@ public class RankingState : StateApp
     /// </summary>
     void WaitRankingGame(IEnumerable<ParseObject> list)
     {
+        // A reply that arrives after the screen was left or another leaderboard was opened is
+        // dropped; that leaderboard asks again when it is opened.
+        if (listRankingPO_01 == null || typeRankingShown != RankingScrollEntry.TYPE_RANKING.GAME)
+        {
+            listRankingPO_01 = null;
+            return;
+        }
         listRankingPO_01.AddRange(list);
 
         bool find = false;
@@ -148,6 +173,7 @@ public class RankingState : StateApp
             if (listRankingPO_01[i].Get<ParseUser>(UserStatistics.USER).ObjectId == UserManager.LocalUser.ObjectId)
             {
                 labelPosition.text = (i + 1).ToString();
+                positionRanking01 = i + 1;
                 find = true;
             }
         }
@@ -162,6 +188,11 @@ public class RankingState : StateApp
 
     void WaitRankingCorrect(IEnumerable<ParseObject> list)
     {
+        if (listRankingPO_02 == null || typeRankingShown != RankingScrollEntry.TYPE_RANKING.CORRECT)
+        {
+            listRankingPO_02 = null;
+            return;
+        }
         listRankingPO_02.AddRange(list);
 
         bool find = false;
@@ -173,6 +204,7 @@ public class RankingState : StateApp
             if (listRankingPO_02[i].Get<ParseUser>(UserStatistics.USER).ObjectId == UserManager.LocalUser.ObjectId)
             {
                 labelPosition.text = (i + 1).ToString();
+                positionRanking02 = i + 1;
                 find = true;
             }
         }
@@ -187,6 +219,11 @@ public class RankingState : StateApp
 
     void WaitRankingSpeed(IEnumerable<ParseObject> list)
     {
+        if (listRankingPO_03 == null || typeRankingShown != RankingScrollEntry.TYPE_RANKING.SPEED)
+        {
+            listRankingPO_03 = null;
+            return;
+        }
         listRankingPO_03.AddRange(list);
 
         bool find = false;
@@ -198,6 +235,7 @@ public class RankingState : StateApp
             if (listRankingPO_03[i].Get<ParseUser>(UserStatistics.USER).ObjectId == UserManager.LocalUser.ObjectId)
             {
                 labelPosition.text = (i + 1).ToString();
+                positionRanking03 = i + 1;
                 find = true;
             }
         }

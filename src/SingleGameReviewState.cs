@@ -39,7 +39,7 @@ public class SingleGameReviewState : StateApp
 
     public override void Activate ()
     {
-        // The overlay stays up until three statistics reads have set their badges.
+        // The overlay stays up until three statistics reads have set their badges, or one fails.
         this.backgroundLoadingGO.SetActive (true);
 
         // Any type other than SINGLE_GAME reads the team game.
@@ -427,10 +427,11 @@ public class SingleGameReviewState : StateApp
     }
 
     /// <summary>
-    /// A failed read only logs. statsLoad does not advance, so the overlay stays up.
+    /// A failed read hides the overlay; that panel's badges are left as they are.
     /// </summary>
     private void FailToLoad(){
         Debug.Log("Error cargando ");
+        this.backgroundLoadingGO.SetActive(false);
     }
 
     private void CheckAchievementUser(UserStatistics us){

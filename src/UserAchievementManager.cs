@@ -66,7 +66,8 @@ public class UserAchievementManager
 		usersNoLocalAchievement = new UserAchievement();
 		listOUsersAchievementsNoLocal = new List<UserAchievement>();
 		usersNoLocalAchievement.onReadSuccess += OnLoadAchievementInGameSuccess;
-		usersNoLocalAchievement.onReadFail    += onLoadLocalFailEvent;
+		usersNoLocalAchievement.onReadSuccess += onLoadOtherSuccessEvent;
+		usersNoLocalAchievement.onReadFail    += onLoadOtherFailEvent;
 		
 		string[] users = new string[]{user.ObjectId, user2.ObjectId};
 		usersNoLocalAchievement.Read(UserAchievement.USER_ID_COLUMN, users);

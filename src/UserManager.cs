@@ -60,7 +60,6 @@ public class UserManager
 	public static void Login(string username, string password)
 	{
         PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_USERNAME, username);
-        PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_PASSWORD, password);
         
 		Task<ParseUser> parseUser = ParseUser.LogInAsync(username, password);
 		TaskManager.Launch(WaitForUserTask(parseUser));
@@ -72,7 +71,6 @@ public class UserManager
 		ParseUser parseUser = user.FillParseUser();
 
         PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_USERNAME, userName);
-        PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_PASSWORD, password);
 
 		Task parseUserTask = parseUser.SignUpAsync();
 		TaskManager.Launch(WaitForUserTask(parseUserTask));
@@ -81,10 +79,9 @@ public class UserManager
 	
 	public static void AutoLogin()
 	{
-		string username = PlayerPrefs.GetString(AppPlayerPrefsFields.KEY_USERNAME);
-		string password = PlayerPrefs.GetString(AppPlayerPrefsFields.KEY_PASSWORD);
+		string sessionToken = PlayerPrefs.GetString(AppPlayerPrefsFields.KEY_SESSION_TOKEN);
 		
-		Task<ParseUser> dataTask = ParseUser.LogInAsync(username, password);
+		Task<ParseUser> dataTask = ParseUser.BecomeAsync(sessionToken);
 		TaskManager.Launch(WaitForUserTask(dataTask));
 	}
 	
@@ -99,6 +96,7 @@ public class UserManager
         Debug.Log("Logout, con borrado de keys [UserManager]");
         PlayerPrefs.DeleteKey(AppPlayerPrefsFields.KEY_USERNAME);
         PlayerPrefs.DeleteKey(AppPlayerPrefsFields.KEY_PASSWORD);
+        PlayerPrefs.DeleteKey(AppPlayerPrefsFields.KEY_SESSION_TOKEN);
         PlayerPrefs.DeleteKey(AppPlayerPrefsFields.KEY_LOGIN_SUCCESS);
 		ParseUser.LogOut();
 	}
@@ -180,7 +178,7 @@ public class UserManager
 		ParseUser parseUser = currentUser.FillParseUser();
 		
 		Task task = parseUser.SaveAsync();
-		TaskManager.Launch(WaitForUserTask(task));
+		TaskManager.Launch(WaitUpdateUser(task));
 	}
 	
 	private static void ClearEvents()
@@ -209,6 +207,7 @@ public class UserManager
 		else
 		{
             PlayerPrefs.SetInt(AppPlayerPrefsFields.KEY_LOGIN_SUCCESS, 1);
+            PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_SESSION_TOKEN, ParseUser.CurrentUser.SessionToken);
 			currentUser = new User(ParseUser.CurrentUser);
 
             ParseUser.Query.WhereEqualTo("objectId", AppGhost.GHOST_ID1).FindAsync().ContinueWith(t =>
@@ -238,6 +237,26 @@ public class UserManager
 		ClearEvents();
 	}
 	
+	private static System.Collections.IEnumerator WaitUpdateUser(Task task)
+	{
+		while (!task.IsCompleted)
+		{
+			yield return null;
+		}
+		
+		if(task.IsFaulted || task.IsCanceled)
+		{
+			ShowErrors(task.Exception);
+			onUpdateFailEvent();
+		}
+		else
+		{
+			onUpdateSuccessEvent();
+		}
+		
+		ClearEvents();
+	}
+	
 	private static System.Collections.IEnumerator WaitResetPassword(Task task)
 	{
 		while (!task.IsCompleted)
@@ -261,6 +280,11 @@ public class UserManager
 	private static void ShowErrors(AggregateException aggregateException)
 	{
 		Debug.LogError("Fail: " + aggregateException);
+		// A cancelled task has no exception to list.
+		if (aggregateException == null)
+		{
+			return;
+		}
 	   	
 	   	foreach (Exception exception in aggregateException.InnerExceptions)
 		{

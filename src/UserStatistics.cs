@@ -221,8 +221,7 @@ public class UserStatisticsManager
 	{
 		userStatistics = new UserStatistics(user);
 		
-		// Handlers are added on every call and never removed. Repeated creates or updates on the
-		// same instance pile up subscribers.
+		// Handlers are added on every call; each save clears them once it ends.
 		userStatistics.onSaveSuccess += onCreateSuccessEvent;
 		userStatistics.onSaveFail += onCreateFailEvent;
 	

@@ -86,6 +86,12 @@ public class AccountTests
 		Assert.StartsWith("== MyAccountState ==", screen);
 		Assert.Contains("== PopupErrorState (popup) ==", screen);
 		Assert.Contains("ErrorTitle: Error al guardar", screen);
+
+		screen = Play.Do("tap OK OnOkButtonAction", "type Name Phantom", "tap Back OnBackButtonAction", "wait 1");
+		Assert.StartsWith("== MyAccountState ==", screen);
+		Assert.Contains("ErrorTitle: Error al guardar", screen);
+		Assert.StartsWith("== MainMenuState ==", Play.Do("restart", "wait 3"));
+		Assert.Equal("bea", UserManager.LocalUser.Username);
 		Assert.Empty(Engine.Exceptions);
 	}
 

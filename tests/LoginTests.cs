@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Parse;
@@ -92,6 +93,7 @@ public class LoginTests
 		Play.AtLogin();
 		Play.SignUp("ana");
 
+		Assert.Equal(string.Empty, PlayerPrefs.GetString(AppPlayerPrefsFields.KEY_PASSWORD));
 		Assert.StartsWith("== SplashState ==", Play.Do("restart"));
 		Assert.StartsWith("== MainMenuState ==", Play.Do("wait 3"));
 		Assert.Equal("ana", UserManager.LocalUser.Username);
@@ -128,11 +130,11 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void ASavedLoginWhosePasswordChangedLeadsToTheLoginScreen()
+	public void ASavedLoginWhoseSessionExpiredLeadsToTheLoginScreen()
 	{
 		Play.AtLogin();
 		Play.SignUp("ana");
-		ParseServer.Set("_User", UserManager.LocalUser.ObjectId, "password", "nueva");
+		ParseServer.Set("_Session", (string)Assert.Single(ParseServer.Rows("_Session"))["objectId"], "expiresAt", DateTime.Now.AddDays(-1));
 
 		string screen = Play.Do("restart", "wait 3");
 		Assert.StartsWith("== LoginState ==", screen);

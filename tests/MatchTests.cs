@@ -70,11 +70,15 @@ public class MatchTests
 	/// <summary>
 	/// The last match started a week ago: opening the list closes it with the ghosts.
 	/// </summary>
-	private static string CloseWithGhosts()
+	private static string CloseWithGhosts(string className = "SingleGame")
 	{
-		string id = (string)Rows("SingleGame").Last()["objectId"];
-		ParseServer.Set("SingleGame", id, "init_date", DateTime.Now.AddDays(-8));
-		Play.Do("tap Games OnListGamesButtonAction", "wait 1", "tap Back OnBackButtonAction", "wait 0.5");
+		string id = (string)Rows(className).Last()["objectId"];
+		ParseServer.Set(className, id, "init_date", DateTime.Now.AddDays(-8));
+		Play.Do("tap Games OnListGamesButtonAction", "wait 1");
+		if (className == "TeamGame") {
+			Play.Do("tap TypeButton OnNewGameButtonAction", "wait 1");
+		}
+		Play.Do("tap Back OnBackButtonAction", "wait 0.5");
 		return id;
 	}
 
@@ -165,8 +169,11 @@ public class MatchTests
 		Play.AtLogin();
 		Play.SignUp("ana");
 		string[] seated = { UserManager.LocalUser.ObjectId, null, null };
+		// With this seed the draw falls on the sixth topic, which a random topic can be too.
+		UnityEngine.Random.InitState(6);
 		PlayMatch("tap Random OnRandomTopicButtonAction", "ccc");
 		int topic = (int)QuestionManager.TopicSelected;
+		Assert.Equal(Question.TOPIC.TOPIC_06, QuestionManager.TopicSelected);
 		Dictionary<string, object> game = Assert.Single(Rows("SingleGame"));
 		Assert.Equal(topic, Convert.ToInt32(game["topic"]));
 		Assert.Equal(seated[0], Seat(game, 1)["player"]);
@@ -237,6 +244,23 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void TeamWinsRaiseTheTeamAchievementAtOneAndThreeAndKeepIt()
+	{
+		Play.AtLogin();
+		Play.SignUp("ana");
+		string ana = UserManager.LocalUser.ObjectId;
+		ChooseTeam("Rojos", true);
+		for (int wins = 1; wins <= 4; wins++) {
+			Play.Do("set Switcher 1");
+			PlayMatch(Topic(0), "ccc");
+			CloseWithGhosts("TeamGame");
+			Assert.Equal(wins, Statistics(ana, "total_team_games_win")[0]);
+			Assert.Equal(wins >= 3 ? 2 : 1, Level(ana, Achievement.TEAM_GAME));
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void EachAnswerMarksTheButtonsCountsInTheStatisticsAndMovesOn()
 	{
 		Play.AtLogin();
@@ -303,7 +327,12 @@ public class MatchTests
 		PlayMatch(Topic(2), "wcw");
 		Play.LogOut();
 		Play.SignUp("cris");
+		int othersLoaded = 0;
+		Action<IEnumerable<ParseObject>> loaded = list => othersLoaded++;
+		UserAchievementManager.onLoadOtherSuccessEvent += loaded;
 		PlayMatch(Topic(2), "www");
+		UserAchievementManager.onLoadOtherSuccessEvent -= loaded;
+		Assert.Equal(1, othersLoaded);
 		game = Row("SingleGame", (string)game["objectId"]);
 		Assert.Equal(true, game["finish_game"]);
 		Assert.Equal(new object[] { ana }, game["id_of_winners"]);
@@ -312,6 +341,22 @@ public class MatchTests
 		Assert.Equal(new[] { 1, 0, 0, 0, 0 }, Rows("UserStatistics").Select(s => Convert.ToInt32(s["total_all_games_win"])).OrderDescending());
 		Assert.Equal(new[] { 1, 1 }, new[] { Achievement.SINGLE_GAME, Achievement.TOPIC }.Select(type => Level(ana, type)));
 		Assert.Equal(2, Rows("UserAchievement").Count);
+
+		// The winner's seat saved with the server out of reach: each refused save is tried once more, then the popup shows.
+		foreach (string player in new[] { "dan", "eva", "fran" }) {
+			Play.LogOut();
+			Play.SignUp(player);
+			if (player != "fran") {
+				PlayMatch(Topic(4), "www");
+			}
+		}
+		Play.Do(Topic(4), "wait 0.1");
+		ParseServer.Offline = true;
+		screen = Answer("ccc");
+		ParseServer.Offline = false;
+		Assert.Contains("== PopupErrorState (popup) ==\n  ErrorTitle: " + LocalizationApp.TextApp(ErrorManager.KEY_TITLE_OTHER), screen);
+		Assert.Empty((IEnumerable<object>)Rows("SingleGame").Last()["id_of_winners"]);
+		Assert.Equal(new[] { 0 }, Statistics(UserManager.LocalUser.ObjectId, "total_all_games_win"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -42,6 +42,7 @@ public class MenuTests
 		Assert.Equal(new[] { "Diviértete" }, Labels(teams, "GameTopic"));
 		Assert.Equal(new[] { "ana", "Esperando jugador", "Esperando jugador" },
 			Labels(teams, "GamePlayer1").Concat(Labels(teams, "GamePlayer2")).Concat(Labels(teams, "GamePlayer3")));
+		Assert.Contains("TypeButton: Equipos", Play.Do("tap Back OnBackButtonAction", "tap Games OnListGamesButtonAction", "wait 1"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -52,6 +53,12 @@ public class MenuTests
 		FinishMatch(2, "ana", "ana", "bea", "carla");
 		LogIn("ana");
 		Play.Do("tap Games OnListGamesButtonAction", "wait 1");
+		ParseServer.Offline = true;
+		string offline = Play.Do("tap SingleGameEntry OnClick", "wait 1");
+		ParseServer.Offline = false;
+		Assert.StartsWith("== SingleGameReviewState ==", offline);
+		Assert.DoesNotContain("Loading", offline);
+		Play.Do("tap Back OnBackButtonAction", "wait 1");
 
 		string review = Play.Do("tap SingleGameEntry OnClick", "wait 1");
 		Assert.StartsWith("== SingleGameReviewState ==", review);
@@ -118,6 +125,8 @@ public class MenuTests
 		Assert.Contains("RankingTitle: Mejor tiempo", speed);
 		int best = UserStatisticsManager.UserStatistics.bestSpeedAnswer;
 		AssertLeaderboard(speed, "1", new[] { "ana", "bea", "carla" }, new[] { best + " ms", int.MaxValue + " ms", int.MaxValue + " ms" });
+		// A tab tapped while another is still opening shows only its own leaderboard.
+		Assert.Equal(speed, Play.Do("tap Correct OnSecondRankingButtonAction", "tap Speed OnThirdRankingButtonAction", "wait 1"));
 
 		JoinTeam("TeamEntry#2");
 		string teams = Play.Do("tap Teams OnFourthRankingButtonAction", "wait 1");
@@ -146,6 +155,7 @@ public class MenuTests
 		string speed = Play.Do("tap Speed OnThirdRankingButtonAction", "wait 0.1");
 		Assert.Equal("1", Label(speed, "MyPosition"));
 		Assert.Equal(UserStatisticsManager.UserStatistics.bestSpeedAnswer + " ms", Labels(speed, "RowValue").First());
+		Assert.Equal(Label(wins, "MyPosition"), Label(Play.Do("tap Wins OnFirstRankingButtonAction", "wait 0.1"), "MyPosition"));
 
 		Assert.StartsWith("== MainMenuState ==", Play.Do("tap Back OnBackButtonAction"));
 		Assert.Empty(Engine.Exceptions);
