@@ -80,8 +80,8 @@ public class SearchOrCreateState : StateApp {
 
     /// <summary>
     /// Takes the first game in arrival order (state 02 results before state 03) that does not
-    /// already hold the local user and still has an empty slot. Team games must also match the
-    /// user's team.
+    /// already hold the local user and still has an empty slot. Team games must also be open to the
+    /// user's team (no seat of that team).
     /// </summary>
     private void SearchOrCreateResult(){
         if(GameManager.GameType== GameManager.GAME_TYPE.SINGLE_GAME){
@@ -111,7 +111,7 @@ public class SearchOrCreateState : StateApp {
             foreach (ParseObject gameTeamPO in this.listSingleGamePO) {
                 if(this.teamGameSelected==null){
                     TeamGame teamGame = new TeamGame(gameTeamPO);
-                    if(!teamGame.IsUserInGame(UserManager.LocalUser) && teamGame.HasEmptyUserGameState() && teamGame.HasUserSameTeam(UserManager.LocalUser)){
+                    if(!teamGame.IsUserInGame(UserManager.LocalUser) && teamGame.HasEmptyUserGameState() && teamGame.IsOpenToUserTeam(UserManager.LocalUser)){
                         this.teamGameSelected = teamGame;
                     }
                 }

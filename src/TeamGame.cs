@@ -59,11 +59,10 @@ public class TeamGame : LogicObject
 	}
 
 	/// <summary>
-	/// Despite the name, true means the user may join: an empty game, or every filled slot's team
-	/// differs from the user's. A full game always returns false. Slots are assumed to fill in
-	/// order 01, 02, 03.
+	/// True when the user may join: an empty game, or every filled slot's team differs from the
+	/// user's. A full game always returns false. Slots are assumed to fill in order 01, 02, 03.
 	/// </summary>
-	public bool HasUserSameTeam (User user){
+	public bool IsOpenToUserTeam (User user){
 		if (userGameState01 == null) {
 			return true;
 		}
