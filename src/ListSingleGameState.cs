@@ -60,8 +60,8 @@ public class ListSingleGameState : StateApp
 						listTeamGameScroll = new List<TeamGameScrollEntry> ();
 				}	
 				else if (listTeamGameScroll.Count > 0) {
-						foreach (TeamGameScrollEntry singleGameScrollEntry in listTeamGameScroll) {
-								Destroy (singleGameScrollEntry.gameObject);
+						foreach (TeamGameScrollEntry teamGameScrollEntry in listTeamGameScroll) {
+								Destroy (teamGameScrollEntry.gameObject);
 						}
 						listTeamGameScroll.Clear ();
 				}	
@@ -155,7 +155,7 @@ public class ListSingleGameState : StateApp
 
 				// Oldest matches come first, ordered by start date. No duplicate removal is done,
 				// so a match returned by more than one slot query appears more than once.
-				listSingleGamePO = ((IEnumerable<ParseObject>)listSingleGamePO.OrderBy (x => x [SingleGame.INIT_DATE])).ToList ();
+				listSingleGamePO = listSingleGamePO.OrderBy (x => x [SingleGame.INIT_DATE]).ToList ();
 
 				foreach (ParseObject singleGamePO in listSingleGamePO) {
 						SingleGame singleGame = new SingleGame (singleGamePO);
@@ -225,9 +225,9 @@ public class ListSingleGameState : StateApp
 						}
 
 						Debug.Log ("Hago SaveGame");
-						// The save happens without waiting; TellMeMore ignores the result, and the
-						// row is filled from the local object right away.
-						GameManager.SaveGame (TellMeMore, true, null);
+						// The save happens without waiting; OnExpiredGameSaved ignores the result, and
+						// the row is filled from the local object right away.
+						GameManager.SaveGame (OnExpiredGameSaved, true, null);
 						
 				}
 
@@ -251,7 +251,7 @@ public class ListSingleGameState : StateApp
 				}
 		}
 
-		private void TellMeMore ()
+		private void OnExpiredGameSaved ()
 		{
 				return;
 		}
@@ -323,7 +323,7 @@ public class ListSingleGameState : StateApp
 								GameManager.TeamGame.userGameState03.finishUser = true;
 						}
 						
-						GameManager.SaveGame (TellMeMore, true, null);
+						GameManager.SaveGame (OnExpiredGameSaved, true, null);
 						
 				}
 
