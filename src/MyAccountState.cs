@@ -89,9 +89,9 @@ public class MyAccountState : StateApp
         {
             // scrollEntryList is only created inside FillScrollAvatars, so this relies on the grid
             // being empty on the first activation; otherwise the list is still null here.
-            foreach (var i in scrollEntryList)
+            foreach (var entry in scrollEntryList)
             {
-                Destroy(i.gameObject);
+                Destroy(entry.gameObject);
             }
             scrollEntryList.Clear();           
         }
@@ -209,46 +209,46 @@ public class MyAccountState : StateApp
         singleAchievement.spriteName = SPRITE_SINGLE_BRONZE_LOCK;
         teamAchievement.spriteName = SPRITE_TEAM_BRONZE_LOCK;
         topicAchievement.spriteName = SPRITE_TOPIC_BRONZE_LOCK;
-        UserAchievement.ACHIEVEMENT_LEVEL nbo = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.SINGLE_GAME);
-        if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
+        UserAchievement.ACHIEVEMENT_LEVEL level = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.SINGLE_GAME);
+        if (level == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
         {
             singleAchievement.spriteName = SPRITE_SINGLE_GOLD;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
         {
             singleAchievement.spriteName = SPRITE_SINGLE_SILVER;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
         {
             singleAchievement.spriteName = SPRITE_SINGLE_BRONZE;
         }
 
         //Achiviment Team
-        nbo = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.TEAM_GAME);
-        if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
+        level = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.TEAM_GAME);
+        if (level == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
         {
             teamAchievement.spriteName = SPRITE_TEAM_GOLD;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
         {
             teamAchievement.spriteName = SPRITE_TEAM_SILVER;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
         {
             teamAchievement.spriteName = SPRITE_TEAM_BRONZE;
         }
 
         //Achiviment Topic
-        nbo = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.TOPIC);
-        if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
+        level = UserAchievementManager.GetAchievementLocalLevel(UserAchievement.ACHIEVEMENT_TYPE.TOPIC);
+        if (level == UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
         {
             topicAchievement.spriteName = SPRITE_TOPIC_GOLD;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.SILVER)
         {
             topicAchievement.spriteName = SPRITE_TOPIC_SILVER;
         }
-        else if (nbo == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
+        else if (level == UserAchievement.ACHIEVEMENT_LEVEL.BRONZE)
         {
             topicAchievement.spriteName = SPRITE_TOPIC_BRONZE;
         }
@@ -345,9 +345,9 @@ public class MyAccountState : StateApp
 
         Debug.Log("seleciono el avatar :" + new_sprite);
         //Removiendo el seleccinado
-        foreach (var i in scrollEntryList)
+        foreach (var entry in scrollEntryList)
         {
-            i.AvatarSelected(nameAvatar);
+            entry.AvatarSelected(nameAvatar);
         }                
     }
 

@@ -59,9 +59,9 @@ public class MyTeamState : StateApp
             // listTeamEntry is created only below, so clearing relies on the grid being empty the
             // first time this state opens.
             Debug.Log(listTeamEntry.Count);
-            foreach (var i in listTeamEntry)
+            foreach (var entry in listTeamEntry)
             {
-                Destroy(i.gameObject);
+                Destroy(entry.gameObject);
             }
             listTeamEntry.Clear();
         }
@@ -110,8 +110,8 @@ public class MyTeamState : StateApp
         foreach (ParseObject po in listTeamPO)
         {
             //mostrando el contenido actual               
-            Team tempTe = new Team(po);
-            CreateEntry(tempTe);
+            Team team = new Team(po);
+            CreateEntry(team);
         }
         scrollGO.GetComponent<UIScrollView>().ResetPosition();
 
@@ -174,21 +174,21 @@ public class MyTeamState : StateApp
         Debug.Log("Busco " + labelSearch.value);
         if (labelSearch.value != string.Empty)
         {
-            List<TeamScrollEntry> removeList = new List<TeamScrollEntry>();
+            List<TeamScrollEntry> matchList = new List<TeamScrollEntry>();
             // Match is case-insensitive on part of the name; all entries are hidden, then only the
             // matches are shown again.
-            foreach (var i in listTeamEntry)
+            foreach (var entry in listTeamEntry)
             {
-                if (i.Team.name.ToLower().Contains(labelSearch.value.ToLower()))
+                if (entry.Team.name.ToLower().Contains(labelSearch.value.ToLower()))
                 {
-                    removeList.Add(i);
+                    matchList.Add(entry);
                 }
-                i.gameObject.SetActive(false);
+                entry.gameObject.SetActive(false);
             }
-            foreach (var i in removeList)
+            foreach (var entry in matchList)
             {
-                Debug.Log("Estan dentro de la busqueda: " + i.Team.name);
-                i.gameObject.SetActive(true);
+                Debug.Log("Estan dentro de la busqueda: " + entry.Team.name);
+                entry.gameObject.SetActive(true);
             }
             scrollGO.GetComponent<UIScrollView>().ResetPosition();
 
@@ -197,9 +197,9 @@ public class MyTeamState : StateApp
         else
         {
             // An empty search shows every team again.
-            foreach (var i in listTeamEntry)
+            foreach (var entry in listTeamEntry)
             {
-                i.gameObject.SetActive(true);
+                entry.gameObject.SetActive(true);
             }
             scrollGO.GetComponent<UIScrollView>().ResetPosition();
 
