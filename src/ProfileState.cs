@@ -413,7 +413,7 @@ public class ProfileState : StateApp
         {
             Debug.Log("...Busqueda de ranking por juegos " + i);
 
-            if (listRankingPO_04[i].Get<string>("team_name") == UserManager.LocalUser.teamSelected)
+            if (listRankingPO_04[i].Get<string>(Team.NAME_COLUMN) == UserManager.LocalUser.teamSelected)
             {
                 labelPosition.text = (i + 1).ToString();
                 positionRanking04 = i + 1;
@@ -566,7 +566,7 @@ public class ProfileState : StateApp
     void FillScrollAchievements()
     {
         List<GameObject> unlockAchievements = new List<GameObject>();
-        List<GameObject> lockAchievement2 = new List<GameObject>();
+        List<GameObject> lockAchievements = new List<GameObject>();
 
         // Instantiated off the grid only to ask IsUnlock; these temporary objects are copied into
         // the grid below and then destroyed.
@@ -577,7 +577,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -587,7 +587,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -597,7 +597,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -607,7 +607,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -617,7 +617,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -627,7 +627,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -637,7 +637,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -647,7 +647,7 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         ob = (GameObject)(Instantiate(entryAchievementPrefab));
@@ -657,40 +657,31 @@ public class ProfileState : StateApp
         }
         else
         {
-            lockAchievement2.Add(ob);
+            lockAchievements.Add(ob);
         }
 
         /**
          * Show achievemen entry in scroll **/
         List<GameObject> totalAchievements = new List<GameObject>(unlockAchievements);
-        totalAchievements.AddRange(lockAchievement2);
+        totalAchievements.AddRange(lockAchievements);
 
         // Fixed indexes 0 to 8 need exactly TOTAL_ACHIEVEMENTS items in totalAchievements; adding
         // or removing a check above means changing this list.
-        GameObject go = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[0]);
-        listAchievementsInScroll.Add(go);
-        GameObject go2 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[1]);
-        listAchievementsInScroll.Add(go2);
-        GameObject go3 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[2]);
-        listAchievementsInScroll.Add(go3);
-        GameObject go4 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[3]);
-        listAchievementsInScroll.Add(go4);
-        GameObject go5 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[4]);
-        listAchievementsInScroll.Add(go5);
-        GameObject go6 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[5]);
-        listAchievementsInScroll.Add(go6);
-        GameObject go7 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[6]);
-        listAchievementsInScroll.Add(go7);
-        GameObject go8 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[7]);
-        listAchievementsInScroll.Add(go8);
-        GameObject go9 = NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[8]);
-        listAchievementsInScroll.Add(go9);
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[0]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[1]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[2]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[3]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[4]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[5]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[6]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[7]));
+        listAchievementsInScroll.Add(NGUITools.AddChild(scrollAchievementsGrid.gameObject, totalAchievements[8]));
 
         // Removes the temporary copies made above; only the grid children in
         // listAchievementsInScroll remain.
-        foreach (GameObject go0 in totalAchievements)
+        foreach (GameObject go in totalAchievements)
         {
-            Destroy(go0);
+            Destroy(go);
         }
 
         scrollAchievementsGrid.Reposition();
