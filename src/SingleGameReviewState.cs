@@ -135,83 +135,82 @@ public class SingleGameReviewState : StateApp
         int position = 0;
         // Holds only the non-null players. They are the same references as player1..3, so == tells
         // which slot a player is in.
-        ArrayList aL = new ArrayList ();
+        ArrayList players = new ArrayList ();
         if(player1!=null){
-            aL.Add(player1);
+            players.Add(player1);
         }
         if(player2!=null){
-            aL.Add(player2);
+            players.Add(player2);
         }
         if(player3!=null){
-            aL.Add(player3);
+            players.Add(player3);
         }
-        ArrayList ongQ1Correct = new ArrayList();
-        ArrayList ongQ2Correct = new ArrayList();
-        ArrayList ongQ3Correct = new ArrayList();
-        ArrayList ongQ4correct = new ArrayList();
+        ArrayList fastestQ1Correct = new ArrayList();
+        ArrayList fastestQ2Correct = new ArrayList();
+        ArrayList fastestQ3Correct = new ArrayList();
 
-        foreach (UserGameState i in aL){
-            if (i.question01Correct)
+        foreach (UserGameState ugs in players){
+            if (ugs.question01Correct)
             {
                 //bonus 3 por ser correcta
-                if(i == player1){
+                if(ugs == player1){
                     contPlayer1 += 3;
                 }
-                else if (i==player2){
+                else if (ugs==player2){
                     contPlayer2 += 3;
                 }
-                else if (i==player3){
+                else if (ugs==player3){
                     contPlayer3 += 3;
                 }
 
                 //En Caso de que solo este una en el array de respuesta correctas
                 bool answerRapidez = true;
-                foreach (UserGameState L in aL){
-                    if((L!=i)&&(L.question01Correct) && (i.question01Time > L.question01Time)){
+                foreach (UserGameState ugsOther in players){
+                    if((ugsOther!=ugs)&&(ugsOther.question01Correct) && (ugs.question01Time > ugsOther.question01Time)){
                         answerRapidez =false;
                     }
                 }
                 if(answerRapidez){
-                    if(ongQ1Correct.Count != 0){
+                    if(fastestQ1Correct.Count != 0){
                         bool flag = true;
                         // Everyone already in the list passed the same fastest check, so their
-                        // times equal i's and i is appended as a tie.
-                        foreach (UserGameState k in ongQ1Correct)
+                        // times equal ugs's and ugs is appended as a tie.
+                        foreach (UserGameState ugsOther in fastestQ1Correct)
                         {
-                            if(i.question01Time > k.question01Time){
+                            if(ugs.question01Time > ugsOther.question01Time){
                                 flag = false;
                             }
-                            if(i.question01Time < k.question01Time){
-                                ongQ1Correct.Remove(k);
+                            if(ugs.question01Time < ugsOther.question01Time){
+                                fastestQ1Correct.Remove(ugsOther);
                                 return;
                             }
                         }
                         if (flag){
-                            ongQ1Correct.Add(i);
-                            if(timeRefernce>i.question01Time){
-                                timeRefernce = i.question01Time;
-                                UGSWinner = i;
+                            fastestQ1Correct.Add(ugs);
+                            if(timeRefernce>ugs.question01Time){
+                                timeRefernce = ugs.question01Time;
+                                UGSWinner = ugs;
                                 position =1;
                             }
                         }
                     }else{
-                        ongQ1Correct.Add(i);
-                        timeRefernce = i.question01Time;
-                        UGSWinner = i;
+                        fastestQ1Correct.Add(ugs);
+                        timeRefernce = ugs.question01Time;
+                        UGSWinner = ugs;
                         position = 1;
                     }    
                 }
             }
         }
         // Example: A and B correct in 4.0, C correct in 6.0. A and B get 3+1 each, and C gets 3.
-        foreach (UserGameState j in ongQ1Correct){
-                if (j==player1){
+        foreach (UserGameState ugs in fastestQ1Correct){
+                if (ugs==player1){
                     contPlayer1 +=  1;
                 }
-                else if (j==player2){
+                else if (ugs==player2){
                     contPlayer2 +=  1;
                 }
-                else if (j==player3){
+                else if (ugs==player3){
                     contPlayer3 +=  1;
                 }
             }
@@ -219,140 +218,136 @@ public class SingleGameReviewState : StateApp
 
         // Same rules for question 2. Here the first fastest player updates timeRefernce only if it
         // is lower.
-        foreach (UserGameState i in aL){
-            if (i.question02Correct)
+        foreach (UserGameState ugs in players){
+            if (ugs.question02Correct)
             {
                 //bonus 3 por ser correcta
-                if(i == player1){
+                if(ugs == player1){
                     contPlayer1 += 3;
                 }
-                else if (i==player2){
+                else if (ugs==player2){
                     contPlayer2 += 3;
                 }
-                else if (i==player3){
+                else if (ugs==player3){
                     contPlayer3 += 3;
                 }
 
                 //En Caso de que solo este una en el array de respuesta correctas
                 bool answerRapidez = true;
-                foreach (UserGameState L in aL){
-                    if((L!=i) && (L.question02Correct) && (i.question02Time > L.question02Time)){
+                foreach (UserGameState ugsOther in players){
+                    if((ugsOther!=ugs) && (ugsOther.question02Correct) && (ugs.question02Time > ugsOther.question02Time)){
                         answerRapidez =false;
                     }
                 }
                 if(answerRapidez){
-                    if(ongQ2Correct.Count != 0){
+                    if(fastestQ2Correct.Count != 0){
                         bool flag = true;
-                        foreach (UserGameState k in ongQ2Correct)
+                        foreach (UserGameState ugsOther in fastestQ2Correct)
                         {
-                            if(i.question02Time > k.question02Time){
+                            if(ugs.question02Time > ugsOther.question02Time){
                                 flag = false;
                             }
-                            if(i.question02Time < k.question02Time){
-                                ongQ2Correct.Remove(k);
+                            if(ugs.question02Time < ugsOther.question02Time){
+                                fastestQ2Correct.Remove(ugsOther);
                                 return;
                             }
                         }
                         if (flag){
-                            ongQ2Correct.Add(i);
-                            if(timeRefernce>i.question02Time){
-                                timeRefernce = i.question02Time;
-                                UGSWinner = i;
+                            fastestQ2Correct.Add(ugs);
+                            if(timeRefernce>ugs.question02Time){
+                                timeRefernce = ugs.question02Time;
+                                UGSWinner = ugs;
                                 position =2;
                             }
                         }
                     }else{
-                        ongQ2Correct.Add(i);
-                        if(timeRefernce>i.question02Time){
-                            timeRefernce = i.question02Time;
-                            UGSWinner = i;
+                        fastestQ2Correct.Add(ugs);
+                        if(timeRefernce>ugs.question02Time){
+                            timeRefernce = ugs.question02Time;
+                            UGSWinner = ugs;
                             position =2;
                         }
                     }    
                 }
             }
         }
-        foreach (UserGameState j in ongQ2Correct){
-                if (j==player1){
+        foreach (UserGameState ugs in fastestQ2Correct){
+                if (ugs==player1){
                     contPlayer1 +=  1;
                 }
-                else if (j==player2){
+                else if (ugs==player2){
                     contPlayer2 +=  1;
                 }
-                else if (j==player3){
+                else if (ugs==player3){
                     contPlayer3 +=  1;
                 }
             }
 
         // Same rules for question 3.
-        foreach (UserGameState i in aL){
-            if (i.question03Correct)
+        foreach (UserGameState ugs in players){
+            if (ugs.question03Correct)
             {
                 //bonus 3 por ser correcta
-                 if(i == player1){
+                 if(ugs == player1){
                     contPlayer1 += 3;
                 }
-                else if (i==player2){
+                else if (ugs==player2){
                     contPlayer2 += 3;
                 }
-                else if (i==player3){
+                else if (ugs==player3){
                     contPlayer3 += 3;
                 }
 
                 //En Caso de que solo este una en el array de respuesta correctas
                 bool answerRapidez = true;
-                foreach (UserGameState L in aL){
-                    if((L!=i)&&(L.question03Correct) && (i.question03Time > L.question03Time)){
+                foreach (UserGameState ugsOther in players){
+                    if((ugsOther!=ugs)&&(ugsOther.question03Correct) && (ugs.question03Time > ugsOther.question03Time)){
                         answerRapidez =false;
                     }
                 }
                 if(answerRapidez){
-                    if(ongQ3Correct.Count != 0){
+                    if(fastestQ3Correct.Count != 0){
                         bool flag = true;
-                        foreach (UserGameState k in ongQ3Correct)
+                        foreach (UserGameState ugsOther in fastestQ3Correct)
                         {
-                            if(i.question03Time > k.question03Time){
+                            if(ugs.question03Time > ugsOther.question03Time){
                                 flag = false;
                             }
-                            if(i.question03Time < k.question03Time){
-                                ongQ3Correct.Remove(k);
+                            if(ugs.question03Time < ugsOther.question03Time){
+                                fastestQ3Correct.Remove(ugsOther);
                                 return;
                             }
                         }
                         if (flag){
-                            ongQ3Correct.Add(i);
-                            if(timeRefernce>i.question03Time){
-                                timeRefernce = i.question03Time;
-                                UGSWinner = i;
+                            fastestQ3Correct.Add(ugs);
+                            if(timeRefernce>ugs.question03Time){
+                                timeRefernce = ugs.question03Time;
+                                UGSWinner = ugs;
                                 position =3;
                             }
                         }
                     }else{
-                        ongQ3Correct.Add(i);
-                        if(timeRefernce>i.question03Time){
-                            timeRefernce = i.question03Time;
-                            UGSWinner = i;
+                        fastestQ3Correct.Add(ugs);
+                        if(timeRefernce>ugs.question03Time){
+                            timeRefernce = ugs.question03Time;
+                            UGSWinner = ugs;
                             position =3;
                         }
                     }    
                 }
             }
         }
-        foreach (UserGameState j in ongQ3Correct){
-                if (j==player1){
+        foreach (UserGameState ugs in fastestQ3Correct){
+                if (ugs==player1){
                     contPlayer1 +=  1;
                 }
-                else if (j==player2){
+                else if (ugs==player2){
                     contPlayer2 +=  1;
                 }
-                else if (j==player3){
+                else if (ugs==player3){
                     contPlayer3 +=  1;
                 }
             }
-        ArrayList palyersPoints = new ArrayList();
-        palyersPoints.Add(this.contPlayer1);
-        palyersPoints.Add(this.contPlayer2);
-        palyersPoints.Add(this.contPlayer3);
         //veo el numero mayor
 
         FinalResultOfPlayer frop1 = new FinalResultOfPlayer(this.stats1, false, contPlayer1);
@@ -400,7 +395,7 @@ public class SingleGameReviewState : StateApp
         if(actionFail != null){
             us.onReadFail += actionFail;
         }
-        us.Read("user", ugs.user.FillEmptyParseUser());
+        us.Read(UserStatistics.USER, ugs.user.FillEmptyParseUser());
     }
 
     /// <summary>
@@ -415,13 +410,13 @@ public class SingleGameReviewState : StateApp
         listUserStats.AddRange(list);
         for (int i = 0; i < listUserStats.Count; i++)
         {
-            UserStatistics aux = new UserStatistics(listUserStats[i]);
-            if(aux.user.ObjectId == this.gameStatePlayer1.user.ObjectId){
-                SetIconsOfAchievement(aux, new UserAchievement(aux.user), this.stats1);
-            }else if(aux.user.ObjectId == this.gameStatePlayer2.user.ObjectId){
-                SetIconsOfAchievement(aux, new UserAchievement(aux.user), this.stats2);
-            }else if(aux.user.ObjectId == this.gameStatePlayer3.user.ObjectId){
-                SetIconsOfAchievement(aux, new UserAchievement(aux.user), this.stats3);
+            UserStatistics userStatistics = new UserStatistics(listUserStats[i]);
+            if(userStatistics.user.ObjectId == this.gameStatePlayer1.user.ObjectId){
+                SetIconsOfAchievement(userStatistics, new UserAchievement(userStatistics.user), this.stats1);
+            }else if(userStatistics.user.ObjectId == this.gameStatePlayer2.user.ObjectId){
+                SetIconsOfAchievement(userStatistics, new UserAchievement(userStatistics.user), this.stats2);
+            }else if(userStatistics.user.ObjectId == this.gameStatePlayer3.user.ObjectId){
+                SetIconsOfAchievement(userStatistics, new UserAchievement(userStatistics.user), this.stats3);
             }
         }
     }
