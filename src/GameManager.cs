@@ -55,7 +55,7 @@ public class GameManager
 	/// <summary>
 	/// Reset whenever a full match is scored.
 	/// </summary>
-	private static List<UserGameState> idGameWiners = new List<UserGameState>();
+	private static List<UserGameState> gameWinners = new List<UserGameState>();
 	#endregion
 
 	#region Propiedades
@@ -202,7 +202,7 @@ public class GameManager
 	public static Texture LoadImage (string nameImage)
 	{
 		string path = AppGameValues.PATH_IMAGES + nameImage;
-		return Resources.Load<Texture> (path) as Texture;
+		return Resources.Load<Texture> (path);
 	}
 	
 	//Seteo el resultado de la primera pregunta en el usuario actual asi como el tiempo que tardo en responder
@@ -336,7 +336,7 @@ public class GameManager
 					// each question gives 1 more. For example, if players answer correctly in 1200
 					// ms and 1500 ms and the third is wrong, the scores are 4, 3 and 0.
 					ArrayList list = new ArrayList ();
-					idGameWiners = new List<UserGameState> ();
+					gameWinners = new List<UserGameState> ();
 					int points1 = 0;
 					int points2 = 0;
 					int points3 = 0;
@@ -350,7 +350,7 @@ public class GameManager
 					ArrayList list1 = new ArrayList ();
 					ArrayList list2 = new ArrayList ();
 					ArrayList list3 = new ArrayList ();
-					ArrayList fullList = new ArrayList ();
+					ArrayList playersList = new ArrayList ();
 					foreach (UserGameState ugs in list) {
 						if (ugs.question01Correct) {
 							if (ugs == singleGame.userGameState01) {
@@ -505,11 +505,10 @@ public class GameManager
 					ResultOfPlayer player2 = new ResultOfPlayer (singleGame.userGameState02, false, points2);
 					ResultOfPlayer player3 = new ResultOfPlayer (singleGame.userGameState03, false, points3);
 					
-					fullList = new ArrayList ();
-					fullList.Add (player1);
-					fullList.Add (player2);
-					fullList.Add (player3);
-					ArrayList playersList = fullList;
+					playersList = new ArrayList ();
+					playersList.Add (player1);
+					playersList.Add (player2);
+					playersList.Add (player3);
 					// A player wins if no one has more points, so ties produce several winners.
 					// For example, scores of 7, 7 and 4 give two winners.
 					foreach (ResultOfPlayer result in playersList) {
@@ -573,7 +572,7 @@ public class GameManager
 					UserStatisticsManager.UpdateStatistics ();
 					
 					ArrayList list = new ArrayList ();
-					idGameWiners = new List<UserGameState> ();
+					gameWinners = new List<UserGameState> ();
 					int points1 = 0;
 					int points2 = 0;
 					int points3 = 0;
@@ -587,7 +586,7 @@ public class GameManager
 					ArrayList list1 = new ArrayList ();
 					ArrayList list2 = new ArrayList ();
 					ArrayList list3 = new ArrayList ();
-					ArrayList fullList = new ArrayList ();
+					ArrayList playersList = new ArrayList ();
 					foreach (UserGameState ugs in list) {
 						if (ugs.question01Correct) {
 							if (ugs == teamGame.userGameState01) {
@@ -736,12 +735,11 @@ public class GameManager
 					ResultOfPlayer player2 = new ResultOfPlayer (teamGame.userGameState02, false, points2);
 					ResultOfPlayer player3 = new ResultOfPlayer (teamGame.userGameState03, false, points3);
 					
-					fullList = new ArrayList ();
-					fullList.Add (player1);
-					fullList.Add (player2);
-					fullList.Add (player3);
+					playersList = new ArrayList ();
+					playersList.Add (player1);
+					playersList.Add (player2);
+					playersList.Add (player3);
 					
-					ArrayList playersList = fullList;
 					foreach (ResultOfPlayer result in playersList) {
 						bool add = true;
 						foreach (ResultOfPlayer result1 in playersList) {
@@ -853,7 +851,7 @@ public class GameManager
 		if (actionFail != null) {
 			us.onReadFail += actionFail;
 		}
-		us.Read ("user", ugs.user.FillEmptyParseUser ());
+		us.Read (UserStatistics.USER, ugs.user.FillEmptyParseUser ());
 
 	}
 	
@@ -925,7 +923,7 @@ public class GameManager
 			t.onReadFail += actionFail;
 		}
 		Debug.Log("He asignado las acciones y ahora busco: " + team);
-		t.Read("team_name",team);
+		t.Read(Team.NAME_COLUMN,team);
 	}
 	
 	/// <summary>
