@@ -302,7 +302,7 @@ public class UserStatisticsManager
 		userStatistics.totalAnswers ++;
 		// The ratio is recomputed after the increment, so totalAnswers is at least 1 and never
 		// zero here. Example: 3 correct out of 4 gives 75.
-		userStatistics.percentageCorrect = ((float)userStatistics.totalAnswersCorrect / (float)userStatistics.totalAnswers) * 100f;
+		userStatistics.percentageCorrect = ((float)userStatistics.totalAnswersCorrect / userStatistics.totalAnswers) * 100f;
 	}
 
 	public static void IncrementTotalAnswerCorrect()
@@ -317,7 +317,7 @@ public class UserStatisticsManager
 		userStatistics.totalAnswersCorrect ++;
 		// Callers increment the total first, then the correct count. If the order were reversed,
 		// the ratio could briefly go above 100, or divide by zero on the first answer.
-		userStatistics.percentageCorrect = ((float)userStatistics.totalAnswersCorrect / (float)userStatistics.totalAnswers) * 100f;
+		userStatistics.percentageCorrect = ((float)userStatistics.totalAnswersCorrect / userStatistics.totalAnswers) * 100f;
 	}
 
 	public static void UpdateStatistics()
@@ -449,12 +449,12 @@ public class UserStatisticsManager
 	{
 		if(us.totalSingleGamesWin > 0)
 		{
-			bool exitsAchievement = false;
+			bool existAchievement = false;
 			foreach(UserAchievement ua in listAchievements)
 			{
 				if(ua.typeAchievement == UserAchievement.ACHIEVEMENT_TYPE.SINGLE_GAME && us.user.ObjectId == ua.userId)
 				{
-					exitsAchievement = true;
+					existAchievement = true;
 					// Branches go from highest to lowest. Example: 4 wins with gold already set
 					// fails the first test, passes the second, and sets silver.
 					if(us.totalSingleGamesWin >= 9 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
@@ -491,7 +491,7 @@ public class UserStatisticsManager
 				}
 			}
 			
-			if(!exitsAchievement)
+			if(!existAchievement)
 			{
 				UserAchievement ua = new UserAchievement(us.user);
 				ua.typeAchievement = UserAchievement.ACHIEVEMENT_TYPE.SINGLE_GAME;
@@ -507,13 +507,13 @@ public class UserStatisticsManager
 		
 		if(us.totalTeamGamesWin > 0)
 		{
-			bool exitsAchievement = false;
+			bool existAchievement = false;
 			
 			foreach(UserAchievement ua in listAchievements)
 			{
 				if(ua.typeAchievement == UserAchievement.ACHIEVEMENT_TYPE.TEAM_GAME && us.user.ObjectId == ua.userId)
 				{
-					exitsAchievement = true;
+					existAchievement = true;
 					if(us.totalTeamGamesWin >= 9 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.GOLD;
@@ -548,7 +548,7 @@ public class UserStatisticsManager
 				
 			}
 			
-			if(!exitsAchievement)
+			if(!existAchievement)
 			{
 				UserAchievement ua = new UserAchievement(us.user);
 				ua.typeAchievement = UserAchievement.ACHIEVEMENT_TYPE.TEAM_GAME;
@@ -564,13 +564,13 @@ public class UserStatisticsManager
 		
 		if(us.topicsGameWin.Count > 0)
 		{
-			bool exitsAchievement = false;
+			bool existAchievement = false;
 
 			foreach(UserAchievement ua in listAchievements)
 			{
 				if(ua.typeAchievement == UserAchievement.ACHIEVEMENT_TYPE.TOPIC && us.user.ObjectId == ua.userId)
 				{
-					exitsAchievement = true;
+					existAchievement = true;
 					if(us.topicsGameWin.Count >= 6 && ua.levelAchievement != UserAchievement.ACHIEVEMENT_LEVEL.GOLD)
 					{
 						ua.levelAchievement = UserAchievement.ACHIEVEMENT_LEVEL.GOLD;
@@ -604,7 +604,7 @@ public class UserStatisticsManager
 				}
 			}
 			
-			if(!exitsAchievement)
+			if(!existAchievement)
 			{
 				UserAchievement ua = new UserAchievement(us.user);
 				ua.typeAchievement = UserAchievement.ACHIEVEMENT_TYPE.TOPIC;
