@@ -61,8 +61,8 @@ public class UserManager
 	{
         PlayerPrefs.SetString(AppPlayerPrefsFields.KEY_USERNAME, username);
         
-		Task<ParseUser> parseUser = ParseUser.LogInAsync(username, password);
-		TaskManager.Launch(WaitForUserTask(parseUser));
+		Task<ParseUser> parseUserTask = ParseUser.LogInAsync(username, password);
+		TaskManager.Launch(WaitForUserTask(parseUserTask));
 	}
     
 	public static void SignUp(string userName, string password, string email, string avatarName)
@@ -105,8 +105,7 @@ public class UserManager
 	{
 		string[] avatar = currentUser.avatarSelected.Split('.');
 		Debug.Log(avatar[0]);
-		UIAtlas atlasAvatar = Resources.Load<UIAtlas>(AppAtlasVaues.PATH_AVATAR_ATLAS + "/" + avatar[0]);
-		return atlasAvatar;
+		return Resources.Load<UIAtlas>(AppAtlasVaues.PATH_AVATAR_ATLAS + "/" + avatar[0]);
 	}
 
     public static string GetSpriteFromAvatarUser()
