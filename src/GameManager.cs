@@ -505,7 +505,6 @@ public class GameManager
 					ResultOfPlayer player2 = new ResultOfPlayer (singleGame.userGameState02, false, points2);
 					ResultOfPlayer player3 = new ResultOfPlayer (singleGame.userGameState03, false, points3);
 					
-					playersList = new ArrayList ();
 					playersList.Add (player1);
 					playersList.Add (player2);
 					playersList.Add (player3);
@@ -735,7 +734,6 @@ public class GameManager
 					ResultOfPlayer player2 = new ResultOfPlayer (teamGame.userGameState02, false, points2);
 					ResultOfPlayer player3 = new ResultOfPlayer (teamGame.userGameState03, false, points3);
 					
-					playersList = new ArrayList ();
 					playersList.Add (player1);
 					playersList.Add (player2);
 					playersList.Add (player3);
